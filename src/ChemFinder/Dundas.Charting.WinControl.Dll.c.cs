@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Dundas.Charting.WinControl;
-using Dundas.Charting.WinControl.Utilities;
 using ATL;
 
 internal partial class Module
@@ -191,17 +190,17 @@ internal partial class Module
         double xEnd = cursorX.SelectionEnd;
         double yStart = cursorY.SelectionStart;
         double yEnd = cursorY.SelectionEnd;
-        bool bothAxesZoomable = aqa(pthis->m_pXAxis) && aqa(pthis->m_pYAxis);
+        bool bothAxesZoomable = aqa((ChartAxis*)pthis->m_pXAxis) && aqa((ChartAxis*)pthis->m_pYAxis);
         bool isClick = xStart == xEnd && yStart == yEnd;
-        if (apv(pthis->m_pXAxis))
+        if (apv((ChartAxis*)pthis->m_pXAxis))
         {
-            double logBaseX = apx(pthis->m_pXAxis);
+            double logBaseX = apx((ChartAxis*)pthis->m_pXAxis);
             xStart = Math.Pow(logBaseX, xStart);
             xEnd = Math.Pow(logBaseX, xEnd);
         }
-        if (apv(pthis->m_pYAxis))
+        if (apv((ChartAxis*)pthis->m_pYAxis))
         {
-            double logBaseY = apx(pthis->m_pYAxis);
+            double logBaseY = apx((ChartAxis*)pthis->m_pYAxis);
             yStart = Math.Pow(logBaseY, yStart);
             yEnd = Math.Pow(logBaseY, yEnd);
         }
@@ -209,7 +208,7 @@ internal partial class Module
         {
             GCHandle chartHandle = (GCHandle)new IntPtr(pthis->m_chart);
             HitTestResult hitResult = ((Chart)chartHandle.Target).HitTest(e.X, e.Y);
-            ry(pthis->m_pSeries, hitResult);
+            ry((ChartPoints*)pthis->m_pSeries, hitResult);
             GCHandle invalidateHandle = (GCHandle)new IntPtr(pthis->m_chart);
             ((Chart)invalidateHandle.Target).Invalidate();
         }
@@ -219,7 +218,7 @@ internal partial class Module
             double xMax = xStart > xEnd ? xStart : xEnd;
             double yMin = yStart < yEnd ? yStart : yEnd;
             double yMax = yStart > yEnd ? yStart : yEnd;
-            rz(pthis->m_pSeries, xMin, xMax, yMin, yMax);
+            rz((ChartPoints*)pthis->m_pSeries, xMin, xMax, yMin, yMax);
             cursorX.SelectionStart = xMin;
             cursorX.SelectionEnd = xMin;
             cursorY.SelectionStart = yMin;
@@ -624,13 +623,13 @@ internal partial class Module
 
     public static unsafe ATL.CString* GetAxisLabel(CChartAxis* pThis, ATL.CString* pRetVal)
     {
-        app(pThis->m_chartAxis, pRetVal);
+        app((ChartAxis*)pThis->m_chartAxis, pRetVal);
         return pRetVal;
     }
 
     public static unsafe int IsLogarithmic(CChartAxis* this_)
     {
-        if (!apv(this_->m_chartAxis))
+        if (!apv((ChartAxis*)this_->m_chartAxis))
         {
             return 0;
         }
@@ -642,42 +641,42 @@ internal partial class Module
 
     public static unsafe void SetLogarithmic(CChartAxis* this_, int newVal)
     {
-        apw(this_->m_chartAxis, newVal != 0);
+        apw((ChartAxis*)this_->m_chartAxis, newVal != 0);
     }
 
     public static unsafe double GetLogBase(CChartAxis* this_)
     {
-        return apx(this_->m_chartAxis);
+        return apx((ChartAxis*)this_->m_chartAxis);
     }
 
     public static unsafe void SetLogBase(CChartAxis* this_, double newVal)
     {
-        apy(this_->m_chartAxis, newVal);
+        apy((ChartAxis*)this_->m_chartAxis, newVal);
     }
 
     public static unsafe double GetMinimum(CChartAxis* this_)
     {
-        return apr(this_->m_chartAxis);
+        return apr((ChartAxis*)this_->m_chartAxis);
     }
 
     public static unsafe void SetMinimum(CChartAxis* this_, double newVal)
     {
-        aps(this_->m_chartAxis, newVal);
+        aps((ChartAxis*)this_->m_chartAxis, newVal);
     }
 
     public static unsafe double GetMaximum(CChartAxis* this_)
     {
-        return apt(this_->m_chartAxis);
+        return apt((ChartAxis*)this_->m_chartAxis);
     }
 
     public static unsafe void SetMaximum(CChartAxis* this_, double newVal)
     {
-        apu(this_->m_chartAxis, newVal);
+        apu((ChartAxis*)this_->m_chartAxis, newVal);
     }
 
     public static unsafe int IsZoomEnabled(CChartAxis* this_)
     {
-        if (!aqa(this_->m_chartAxis))
+        if (!aqa((ChartAxis*)this_->m_chartAxis))
         {
             return 0;
         }
@@ -689,32 +688,32 @@ internal partial class Module
 
     public static unsafe void SetZoomEnabled(CChartAxis* this_, int newVal)
     {
-        aqb(this_->m_chartAxis, newVal != 0);
+        aqb((ChartAxis*)this_->m_chartAxis, newVal != 0);
     }
 
     public static unsafe void ResetView(CChartAxis* this_)
     {
-        apz(this_->m_chartAxis);
+        apz((ChartAxis*)this_->m_chartAxis);
     }
 
     public static unsafe int GetPointId(CChartPoint* this_)
     {
-        return ss(this_->m_chartPoint);
+        return ss((ChartPoint*)this_->m_chartPoint);
     }
 
     public static unsafe uint GetPointColor(CChartPoint* this_)
     {
-        return si(this_->m_chartPoint);
+        return si((ChartPoint*)this_->m_chartPoint);
     }
 
     public static unsafe void SetPointColor(CChartPoint* this_, uint newVal)
     {
-        sj(this_->m_chartPoint, newVal);
+        sj((ChartPoint*)this_->m_chartPoint, newVal);
     }
 
     public static unsafe int IsPointSelected(CChartPoint* this_)
     {
-        if (!ta(this_->m_chartPoint))
+        if (!ta((ChartPoint*)this_->m_chartPoint))
         {
             return 0;
         }
@@ -726,12 +725,12 @@ internal partial class Module
 
     public static unsafe void SetPointSelected(CChartPoint* this_, int newVal)
     {
-        tb(this_->m_chartPoint, newVal != 0);
+        tb((ChartPoint*)this_->m_chartPoint, newVal != 0);
     }
 
     public static unsafe int IsPointVisible(CChartPoint* this_)
     {
-        if (!sk(this_->m_chartPoint))
+        if (!sk((ChartPoint*)this_->m_chartPoint))
         {
             return 0;
         }
@@ -743,68 +742,68 @@ internal partial class Module
 
     public static unsafe void SetPointVisible(CChartPoint* this_, int newVal)
     {
-        sl(this_->m_chartPoint, newVal != 0);
+        sl((ChartPoint*)this_->m_chartPoint, newVal != 0);
     }
 
     public static unsafe double GetPointX(CChartPoint* this_)
     {
-        return so(this_->m_chartPoint);
+        return so((ChartPoint*)this_->m_chartPoint);
     }
 
     public static unsafe void SetPointX(CChartPoint* this_, double newVal)
     {
-        sp(this_->m_chartPoint, newVal);
+        sp((ChartPoint*)this_->m_chartPoint, newVal);
     }
 
     public static unsafe double GetPointY(CChartPoint* this_)
     {
-        return sq(this_->m_chartPoint);
+        return sq((ChartPoint*)this_->m_chartPoint);
     }
 
     public static unsafe void SetPointY(CChartPoint* this_, double newVal)
     {
-        sr(this_->m_chartPoint, newVal);
+        sr((ChartPoint*)this_->m_chartPoint, newVal);
     }
 
     public static unsafe void GetHistogramBins(CChartPoints* this_, double* binMin, double* binMax, double* binSize)
     {
-        rf(this_->m_chartPoints, binMin, binMax, binSize);
+        rf((ChartPoints*)this_->m_chartPoints, binMin, binMax, binSize);
     }
 
     public static unsafe void SetHistogramBins(CChartPoints* this_, double newMin, double newMax, double newSize)
     {
-        rg(this_->m_chartPoints, newMin, newMax, newSize);
+        rg((ChartPoints*)this_->m_chartPoints, newMin, newMax, newSize);
     }
 
     public static unsafe ATL.CString* GetPointsName(CChartPoints* this_, ATL.CString* pRetVal)
     {
-        rj(this_->m_chartPoints, pRetVal);
+        rj((ChartPoints*)this_->m_chartPoints, pRetVal);
         return pRetVal;
     }
 
     public static unsafe int GetPointsStyle(CChartPoints* this_)
     {
-        return rl(this_->m_chartPoints);
+        return rl((ChartPoints*)this_->m_chartPoints);
     }
 
     public static unsafe void SetPointsStyle(CChartPoints* this_, int newVal)
     {
-        rm(this_->m_chartPoints, newVal);
+        rm((ChartPoints*)this_->m_chartPoints, newVal);
     }
 
     public static unsafe int GetPointsWidth(CChartPoints* this_)
     {
-        return rn(this_->m_chartPoints);
+        return rn((ChartPoints*)this_->m_chartPoints);
     }
 
     public static unsafe void SetPointsWidth(CChartPoints* this_, int newVal)
     {
-        ro(this_->m_chartPoints, newVal);
+        ro((ChartPoints*)this_->m_chartPoints, newVal);
     }
 
     public static unsafe CChartPoint* AddPoint(CChartPoints* this_, double x, double y, int insertAt, int id)
     {
-        ChartPoint* point = rp(this_->m_chartPoints, x, y, insertAt, id);
+        ChartPoint* point = rp((ChartPoints*)this_->m_chartPoints, x, y, insertAt, id);
         CChartPoint* wrapper = (CChartPoint*)@new(4u);
         if (wrapper == null)
         {
@@ -816,7 +815,7 @@ internal partial class Module
 
     public static unsafe CChartPoint* GetPoint(CChartPoints* this_, int nIndex)
     {
-        ChartPoint* point = tt(this_->m_chartPoints, nIndex);
+        ChartPoint* point = tt((aj*)this_->m_chartPoints, nIndex);
         CChartPoint* wrapper = (CChartPoint*)@new(4u);
         if (wrapper == null)
         {
@@ -828,12 +827,12 @@ internal partial class Module
 
     public static unsafe void ClearPoints(CChartPoints* this_)
     {
-        rr(this_->m_chartPoints);
+        rr((ChartPoints*)this_->m_chartPoints);
     }
 
     public static unsafe void RemoveAllFilters(CChartFilters* this_)
     {
-        all(this_->m_chartFilters);
+        all((ChartFilters*)this_->m_chartFilters);
     }
 
     public static unsafe CWnd* GetChartWindow(CChart* this_)
@@ -843,7 +842,7 @@ internal partial class Module
 
     public static unsafe ATL.CString* GetChartCaption(CChart* pThis, ATL.CString* pRetVal)
     {
-        adx(*(int*)pThis, pRetVal);
+        adx((CChartCtrl*)*(int*)pThis, pRetVal);
         return pRetVal;
     }
 

@@ -105,7 +105,7 @@ internal unsafe partial class Module
 
 	public static void rg(ChartPoints* b, double newMin, double newMax, double newSize)
 	{
-		Dundas.Charting.WinControl.Axis axisX = Module.adk(*(int*)((nint)b + 48)).AxisX;
+		Dundas.Charting.WinControl.Axis axisX = Module.adk((CChartCtrl*)(*(int*)((nint)b + 48))).AxisX;
 		double minimum = ((Dundas.Charting.WinControl.AxisScale)axisX).Minimum;
 		*(double*)((nint)b + 88) = newSize;
 		double intervalOffset;
@@ -179,7 +179,7 @@ internal unsafe partial class Module
 			handleValue = new IntPtr(*(int*)((nint)b + 60));
 			GCHandle handle = (GCHandle)handleValue;
 			((Dundas.Charting.WinControl.Series)handle.Target).ChartType = new string(newVal);
-			Dundas.Charting.WinControl.Axis axisY = Module.adk(*(int*)((nint)b + 48)).AxisY;
+			Dundas.Charting.WinControl.Axis axisY = Module.adk((CChartCtrl*)(*(int*)((nint)b + 48))).AxisY;
 			if (Module.qf(b))
 			{
 				startFromZero = true;
@@ -241,7 +241,7 @@ internal unsafe partial class Module
 			Module.tq((aj*)b);
 			*(int*)((nint)b + 64) = -1;
 			Module.rg(b, Module.fc, Module.fc, Module.fc);
-			Module.aox(*(int*)((nint)b + 52));
+			Module.aox((ChartStatistics*)(*(int*)((nint)b + 52)));
 		}
 	}
 
@@ -259,6 +259,7 @@ internal unsafe partial class Module
 				IntPtr displayHandleValue = new IntPtr(*(int*)((nint)b + 60));
 				GCHandle displayHandle = (GCHandle)displayHandleValue;
 				Dundas.Charting.WinControl.DataPointCollection points = ((Dundas.Charting.WinControl.Series)displayHandle.Target).Points;
+				int removedIndex = points.IndexOf(displayPt);
 				if (Module.sm(point))
 				{
 					if (!keepDisplayPoints)
@@ -273,10 +274,9 @@ internal unsafe partial class Module
 				IntPtr sourceHandleValue = new IntPtr(*(int*)((nint)b + 56));
 				GCHandle sourceHandle = (GCHandle)sourceHandleValue;
 				((Dundas.Charting.WinControl.Series)sourceHandle.Target).Points.Remove(displayPt);
-				Module.rs(b, index);
+				Module.ts((aj*)b, index);
 				if (!keepDisplayPoints)
 				{
-					int removedIndex = points.IndexOf(displayPt);
 					int selectedIndex = *(int*)((nint)b + 64);
 					if (selectedIndex == removedIndex)
 					{
@@ -909,7 +909,7 @@ internal unsafe partial class Module
 				Module.xh(b);
 			}
 			uint byteCount = unchecked(_Capacity * 4u);
-			int buffer = Module.@new(byteCount);
+			int buffer = (int)Module.@new(byteCount);
 			*(int*)((nint)b + 4) = buffer;
 			*(int*)((nint)b + 8) = buffer;
 			*(int*)((nint)b + 12) = unchecked((int)byteCount + buffer);
