@@ -57,6 +57,13 @@ public unsafe class ChartTests : IDisposable
 		Module.SetMaximum(yAxis, 10.0);
 	}
 
+	private void ThreePoints()
+	{
+		Axes(10.0);
+		for (int id = 1; id <= 3; id++)
+			Module.AddPoint(points, id * 3.0 - 1.0, id * 3.0 - 1.0, 0, id);
+	}
+
 	private Point Pixel(double x, double y, double xMax = 10.0)
 	{
 		Size size = DundasChart.ClientSize;
@@ -191,10 +198,7 @@ public unsafe class ChartTests : IDisposable
 	[Fact]
 	public void ClickSelectsOnePointAndDragSelectsRectangle()
 	{
-		Axes(10.0);
-		Module.AddPoint(points, 2.0, 2.0, 0, 1);
-		Module.AddPoint(points, 5.0, 5.0, 0, 2);
-		Module.AddPoint(points, 8.0, 8.0, 0, 3);
+		ThreePoints();
 		Drag(Pixel(5.0, 5.0), Pixel(5.0, 5.0));
 		Assert.Equal(new[] { false, true, false }, new[] { 1, 2, 3 }.Select(Selected));
 		Drag(Pixel(1.0, 9.0), Pixel(1.0, 9.0));
@@ -206,10 +210,7 @@ public unsafe class ChartTests : IDisposable
 	[Fact]
 	public void CtrlAndShiftExtendTheSelection()
 	{
-		Axes(10.0);
-		Module.AddPoint(points, 2.0, 2.0, 0, 1);
-		Module.AddPoint(points, 5.0, 5.0, 0, 2);
-		Module.AddPoint(points, 8.0, 8.0, 0, 3);
+		ThreePoints();
 		Drag(Pixel(2.0, 2.0), Pixel(2.0, 2.0));
 		try
 		{
