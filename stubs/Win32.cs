@@ -107,7 +107,7 @@ internal unsafe partial class Module
 	public static short GetKeyState(int nVirtKey)
 	{
 		Keys key = nVirtKey == 16 ? Keys.Shift : nVirtKey == 17 ? Keys.Control : nVirtKey == 18 ? Keys.Alt : Keys.None;
-		return (Control.ModifierKeys & key) != 0 && key != Keys.None ? unchecked((short)0x8000) : (short)0;
+		return (Control.ModifierKeys & key) != 0 ? unchecked((short)0x8000) : (short)0;
 	}
 
 	public static int InterlockedExchange(int* Target, int Value) => Interlocked.Exchange(ref *Target, Value);
