@@ -72,7 +72,7 @@ internal partial class Module
         chart.ChartAreas.Add(chartAreaMain);
         chart.Series.Add(new Series("Points"));
         AssignChart(ConstructChartRoot((ChartManager_t*)&@this->m_chart), chart);
-        SetParentWindow(aqw((HWND__*)chart.Handle.ToPointer()), (CWnd*)@this);
+        SetParentWindow(aqw(GetChartHandle(@this)), (CWnd*)@this);
         byte* points = (byte*)@new(96u);
         *(int*)(points + 48) = (int)@this;
         *(int*)(points + 52) = (int)@new(48u);
@@ -94,7 +94,7 @@ internal partial class Module
         Button resetZoom = new Button { Text = "Reset Zoom" };
         CreateManagedControl((CWnd*)((byte*)@this + 112), new Label(), (CWnd*)@this, 1u);
         CreateManagedControl((CWnd*)((byte*)@this + 200), resetZoom, (CWnd*)@this, 2u);
-        aro((CWnd*)((byte*)@this + 112), 0);
+        UpdateCaptionVisibility(@this);
         aro((CWnd*)((byte*)@this + 200), 0);
         AssignEventHandler(ConstructEventHandlerRoot((Chart_t*)((byte*)@this + 108)), new ChartEventHandler(@this, chart, resetZoom));
         adp(@this);

@@ -127,8 +127,12 @@ internal unsafe partial class Module
 
 	public static void rc(ChartPoints* b, Dundas.Charting.WinControl.DataPoint dataPoint, bool add)
 	{
+		if (!Module.qf(b))
+		{
+			return;
+		}
 		ChartPoint* point = Module.qv(b, dataPoint);
-		if (!Module.qf(b) || point == null || !Module.sm(point))
+		if (point == null || !Module.sm(point))
 		{
 			return;
 		}
