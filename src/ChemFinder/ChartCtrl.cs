@@ -74,6 +74,7 @@ internal partial class Module
         AssignChart(ConstructChartRoot((ChartManager_t*)&@this->m_chart), chart);
         SetParentWindow(aqw(GetChartHandle(@this)), (CWnd*)@this);
         byte* points = (byte*)@new(96u);
+        ud((std.ab*)(points + 32));
         *(int*)(points + 48) = (int)@this;
         *(int*)(points + 52) = (int)@new(48u);
         ub(tz((al*)(points + 56)), new Series("Source"));
@@ -91,6 +92,7 @@ internal partial class Module
             *(&@this->m_pXAxis + index) = (int)axis;
         }
         @this->m_pFilters = (int)@new(48u);
+        ud((std.ab*)(@this->m_pFilters + 32));
         Button resetZoom = new Button { Text = "Reset Zoom" };
         CreateManagedControl((CWnd*)((byte*)@this + 112), new Label(), (CWnd*)@this, 1u);
         CreateManagedControl((CWnd*)((byte*)@this + 200), resetZoom, (CWnd*)@this, 2u);
