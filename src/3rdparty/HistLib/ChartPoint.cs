@@ -132,8 +132,8 @@ internal unsafe partial class Module
 		{
 			Module.qw(b, newMin, newMax);
 		}
-		uint brushedFirst = checked((uint)(*(int*)((nint)b + 68 + 4)));
-		if (brushedFirst != 0u && unchecked(*(int*)((nint)b + 68 + 8) - (int)brushedFirst >> 2) != 0)
+		uint firstBin = checked((uint)(*(int*)((nint)b + 68 + 4)));
+		if (firstBin != 0u && unchecked(*(int*)((nint)b + 68 + 8) - (int)firstBin >> 2) != 0)
 		{
 			Module.rd(b);
 		}
