@@ -24,10 +24,9 @@ internal unsafe partial class Module
 
 	public static int qu(ChartPoints* b, Dundas.Charting.WinControl.DataPoint pDundasPt)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 56));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 56));
 			GCHandle handle = (GCHandle)handleValue;
 			return unchecked(((Dundas.Charting.WinControl.Series)handle.Target).Points.IndexOf(pDundasPt) + 1);
 		}
@@ -82,10 +81,9 @@ internal unsafe partial class Module
 	public static void rd(ChartPoints* b)
 	{
 		int start = 0;
-		IntPtr handleValue = IntPtr.Zero;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 56));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 56));
 			GCHandle handle = (GCHandle)handleValue;
 			Dundas.Charting.WinControl.DataPointCollection points = ((Dundas.Charting.WinControl.Series)handle.Target).Points;
 			int count = points.Count;
@@ -141,10 +139,9 @@ internal unsafe partial class Module
 
 	public static uint rh(ChartPoints* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 60));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
 			GCHandle handle = (GCHandle)handleValue;
 			Color color = ((Dundas.Charting.WinControl.DataPointAttributes)handle.Target).Color;
 			Color current = color;
@@ -154,17 +151,15 @@ internal unsafe partial class Module
 
 	public static void ri(ChartPoints* b, uint newVal)
 	{
-		IntPtr borderHandleValue = default;
 		Color color = ColorTranslator.FromOle((int)newVal);
 		Color fillColor = color;
-		IntPtr colorHandleValue = default;
 		checked
 		{
-			colorHandleValue = new IntPtr(*(int*)((nint)b + 60));
+			IntPtr colorHandleValue = new IntPtr(*(int*)((nint)b + 60));
 			GCHandle colorHandle = (GCHandle)colorHandleValue;
 			((Dundas.Charting.WinControl.DataPointAttributes)colorHandle.Target).Color = fillColor;
 			Color borderColor = color;
-			borderHandleValue = new IntPtr(*(int*)((nint)b + 60));
+			IntPtr borderHandleValue = new IntPtr(*(int*)((nint)b + 60));
 			GCHandle borderHandle = (GCHandle)borderHandleValue;
 			((Dundas.Charting.WinControl.DataPointAttributes)borderHandle.Target).BorderColor = borderColor;
 		}
@@ -172,11 +167,10 @@ internal unsafe partial class Module
 
 	public static void rk(ChartPoints* b, sbyte* newVal)
 	{
-		IntPtr handleValue = default;
 		bool startFromZero = false;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 60));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
 			GCHandle handle = (GCHandle)handleValue;
 			((Dundas.Charting.WinControl.Series)handle.Target).ChartType = new string(newVal);
 			Dundas.Charting.WinControl.Axis axisY = Module.adk((CChartCtrl*)(*(int*)((nint)b + 48))).AxisY;
@@ -190,40 +184,35 @@ internal unsafe partial class Module
 
 	public static int rl(ChartPoints* b)
 	{
-		IntPtr handleValue = default;
-		handleValue = new IntPtr(*(int*)((nint)b + 60));
+		IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
 		GCHandle handle = (GCHandle)handleValue;
 		return (int)((Dundas.Charting.WinControl.Series)handle.Target).XValueType;
 	}
 
 	public static void rm(ChartPoints* b, int newVal)
 	{
-		IntPtr handleValue = default;
-		handleValue = new IntPtr(*(int*)((nint)b + 60));
+		IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
 		GCHandle handle = (GCHandle)handleValue;
 		((Dundas.Charting.WinControl.Series)handle.Target).XValueType = (Dundas.Charting.WinControl.ChartValueTypes)newVal;
 	}
 
 	public static int rn(ChartPoints* b)
 	{
-		IntPtr handleValue = default;
-		handleValue = new IntPtr(*(int*)((nint)b + 60));
+		IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
 		GCHandle handle = (GCHandle)handleValue;
 		return (int)((Dundas.Charting.WinControl.Series)handle.Target).YValueType;
 	}
 
 	public static void ro(ChartPoints* b, int newVal)
 	{
-		IntPtr handleValue = default;
-		handleValue = new IntPtr(*(int*)((nint)b + 60));
+		IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
 		GCHandle handle = (GCHandle)handleValue;
 		((Dundas.Charting.WinControl.Series)handle.Target).YValueType = (Dundas.Charting.WinControl.ChartValueTypes)newVal;
 	}
 
 	public static void rq(ChartPoints* b)
 	{
-		IntPtr handleValue = default;
-		handleValue = new IntPtr(*(int*)((nint)b + 60));
+		IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
 		GCHandle handle = (GCHandle)handleValue;
 		((Dundas.Charting.WinControl.Series)handle.Target).Points.Clear();
 		Module.qy(b);
@@ -232,10 +221,9 @@ internal unsafe partial class Module
 	public static void rr(ChartPoints* b)
 	{
 		Module.rq(b);
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 56));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 56));
 			GCHandle handle = (GCHandle)handleValue;
 			((Dundas.Charting.WinControl.Series)handle.Target).Points.Clear();
 			Module.tq((aj*)b);
@@ -293,10 +281,9 @@ internal unsafe partial class Module
 
 	public static void ru(ChartPoints* b, Dundas.Charting.WinControl.DataPoint pBrushPt)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 60));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
 			GCHandle handle = (GCHandle)handleValue;
 			_ = ((Dundas.Charting.WinControl.Series)handle.Target).Points;
 			Module.sb(b, pBrushPt, true);
@@ -364,10 +351,9 @@ internal unsafe partial class Module
 
 	public static uint si(ChartPoint* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 36));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 36));
 			GCHandle handle = (GCHandle)handleValue;
 			Color color = ((Dundas.Charting.WinControl.DataPointAttributes)handle.Target).Color;
 			Color current = color;
@@ -377,10 +363,9 @@ internal unsafe partial class Module
 
 	public static double so(ChartPoint* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 36));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 36));
 			GCHandle handle = (GCHandle)handleValue;
 			return ((Dundas.Charting.WinControl.DataPoint)handle.Target).XValue;
 		}
@@ -388,10 +373,9 @@ internal unsafe partial class Module
 
 	public static void sp(ChartPoint* b, double newVal)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 36));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 36));
 			GCHandle handle = (GCHandle)handleValue;
 			((Dundas.Charting.WinControl.DataPoint)handle.Target).XValue = newVal;
 		}
@@ -399,10 +383,9 @@ internal unsafe partial class Module
 
 	public static double sq(ChartPoint* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 36));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 36));
 			GCHandle handle = (GCHandle)handleValue;
 			return ((Dundas.Charting.WinControl.DataPoint)handle.Target).YValues[0];
 		}
@@ -410,10 +393,9 @@ internal unsafe partial class Module
 
 	public static void sr(ChartPoint* b, double newVal)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 36));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 36));
 			GCHandle handle = (GCHandle)handleValue;
 			((Dundas.Charting.WinControl.DataPoint)handle.Target).YValues[0] = newVal;
 		}
@@ -426,10 +408,9 @@ internal unsafe partial class Module
 
 	public static bool st(ChartPoint* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 36));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 36));
 			GCHandle handle = (GCHandle)handleValue;
 			return ((Dundas.Charting.WinControl.DataPoint)handle.Target).Empty;
 		}
@@ -437,10 +418,9 @@ internal unsafe partial class Module
 
 	public static void sw(ChartPoint* b, sbyte* newVal)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)((nint)b + 36));
+			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 36));
 			GCHandle handle = (GCHandle)handleValue;
 			((Dundas.Charting.WinControl.DataPointAttributes)handle.Target).Label = new string(newVal);
 		}
@@ -580,10 +560,9 @@ internal unsafe partial class Module
 
 	public static void ua(al* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)b);
+			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
 			GCHandle toFree = handle;
 			toFree.Free();
@@ -593,10 +572,9 @@ internal unsafe partial class Module
 
 	public static al* ub(al* b, Dundas.Charting.WinControl.Series t)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)b);
+			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
 			handle.Target = t;
 			return b;
@@ -605,10 +583,9 @@ internal unsafe partial class Module
 
 	public static Dundas.Charting.WinControl.Series uc(al* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)b);
+			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
 			return (Dundas.Charting.WinControl.Series)handle.Target;
 		}
@@ -756,10 +733,9 @@ internal unsafe partial class Module
 
 	public static void uv(ao* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)b);
+			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
 			GCHandle toFree = handle;
 			toFree.Free();
@@ -769,10 +745,9 @@ internal unsafe partial class Module
 
 	public static ao* uw(ao* b, Dundas.Charting.WinControl.DataPoint t)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)b);
+			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
 			handle.Target = t;
 			return b;
@@ -781,10 +756,9 @@ internal unsafe partial class Module
 
 	public static Dundas.Charting.WinControl.DataPoint ux(ao* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)b);
+			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
 			return (Dundas.Charting.WinControl.DataPoint)handle.Target;
 		}
@@ -792,10 +766,9 @@ internal unsafe partial class Module
 
 	public static Dundas.Charting.WinControl.DataPoint uy(ao* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)b);
+			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
 			return (Dundas.Charting.WinControl.DataPoint)handle.Target;
 		}
@@ -803,10 +776,9 @@ internal unsafe partial class Module
 
 	public static Dundas.Charting.WinControl.Chart uz(ap* b)
 	{
-		IntPtr handleValue = default;
 		checked
 		{
-			handleValue = new IntPtr(*(int*)b);
+			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
 			return (Dundas.Charting.WinControl.Chart)handle.Target;
 		}
