@@ -16,14 +16,12 @@ internal partial class Module
 
     public static unsafe std._Scalar_ptr_iterator_tag GetPointerCategory(uint* __unnamed000, uint* __unnamed001)
     {
-        std._Scalar_ptr_iterator_tag category = default(std._Scalar_ptr_iterator_tag);
-        return category;
+        return default(std._Scalar_ptr_iterator_tag);
     }
 
     public static unsafe std._Scalar_ptr_iterator_tag GetPointerCategory(int* __unnamed000, int* __unnamed001)
     {
-        std._Scalar_ptr_iterator_tag category = default(std._Scalar_ptr_iterator_tag);
-        return category;
+        return default(std._Scalar_ptr_iterator_tag);
     }
 
     public static uint GetConstantThree()
@@ -271,9 +269,8 @@ internal partial class Module
         {
             GCHandle printHandle = (GCHandle)new IntPtr(@this->m_chart);
             PrintingManager printing = ((Chart)printHandle.Target).Printing;
-            Rectangle rectangle = new Rectangle();
             Graphics graphics = Graphics.FromHdc(new IntPtr((void*)hDC));
-            rectangle = Rectangle.FromLTRB(left, top, right, bottom);
+            Rectangle rectangle = Rectangle.FromLTRB(left, top, right, bottom);
             printing.PrintPaint(graphics, rectangle);
         }
     }
@@ -343,9 +340,8 @@ internal partial class Module
 
     public static unsafe void DestroyEventHandlerRoot(Chart_t* pthis)
     {
-        GCHandle handle;
         IntPtr handlePtr = checked(new IntPtr(pthis->@base));
-        handle = (GCHandle)handlePtr;
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Free();
         pthis->@base = 0;
     }
@@ -374,9 +370,8 @@ internal partial class Module
 
     public static unsafe void DestroyChartRoot(ChartManager_t* pthis)
     {
-        GCHandle handle;
         IntPtr handlePtr = checked(new IntPtr(pthis->@base));
-        handle = (GCHandle)handlePtr;
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Free();
         pthis->@base = 0;
     }

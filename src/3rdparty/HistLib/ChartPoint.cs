@@ -80,14 +80,13 @@ internal unsafe partial class Module
 
 	public static void rd(ChartPoints* b)
 	{
-		int start = 0;
 		checked
 		{
 			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 56));
 			GCHandle handle = (GCHandle)handleValue;
 			Dundas.Charting.WinControl.DataPointCollection points = ((Dundas.Charting.WinControl.Series)handle.Target).Points;
 			int count = points.Count;
-			int index = start;
+			int index = 0;
 			if (index < count)
 			{
 				do
@@ -144,24 +143,21 @@ internal unsafe partial class Module
 			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
 			GCHandle handle = (GCHandle)handleValue;
 			Color color = ((Dundas.Charting.WinControl.DataPointAttributes)handle.Target).Color;
-			Color current = color;
-			return (uint)ColorTranslator.ToOle(current);
+			return (uint)ColorTranslator.ToOle(color);
 		}
 	}
 
 	public static void ri(ChartPoints* b, uint newVal)
 	{
 		Color color = ColorTranslator.FromOle((int)newVal);
-		Color fillColor = color;
 		checked
 		{
 			IntPtr colorHandleValue = new IntPtr(*(int*)((nint)b + 60));
 			GCHandle colorHandle = (GCHandle)colorHandleValue;
-			((Dundas.Charting.WinControl.DataPointAttributes)colorHandle.Target).Color = fillColor;
-			Color borderColor = color;
+			((Dundas.Charting.WinControl.DataPointAttributes)colorHandle.Target).Color = color;
 			IntPtr borderHandleValue = new IntPtr(*(int*)((nint)b + 60));
 			GCHandle borderHandle = (GCHandle)borderHandleValue;
-			((Dundas.Charting.WinControl.DataPointAttributes)borderHandle.Target).BorderColor = borderColor;
+			((Dundas.Charting.WinControl.DataPointAttributes)borderHandle.Target).BorderColor = color;
 		}
 	}
 
@@ -283,9 +279,6 @@ internal unsafe partial class Module
 	{
 		checked
 		{
-			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 60));
-			GCHandle handle = (GCHandle)handleValue;
-			_ = ((Dundas.Charting.WinControl.Series)handle.Target).Points;
 			Module.sb(b, pBrushPt, true);
 		}
 	}
@@ -356,8 +349,7 @@ internal unsafe partial class Module
 			IntPtr handleValue = new IntPtr(*(int*)((nint)b + 36));
 			GCHandle handle = (GCHandle)handleValue;
 			Color color = ((Dundas.Charting.WinControl.DataPointAttributes)handle.Target).Color;
-			Color current = color;
-			return (uint)ColorTranslator.ToOle(current);
+			return (uint)ColorTranslator.ToOle(color);
 		}
 	}
 
@@ -549,9 +541,7 @@ internal unsafe partial class Module
 	{
 		checked
 		{
-			GCHandle handle = default;
-			GCHandle allocated = GCHandle.Alloc(null);
-			handle = allocated;
+			GCHandle handle = GCHandle.Alloc(null);
 			IntPtr handleValue = (IntPtr)handle;
 			*(int*)b = handleValue.ToInt32();
 			return b;
@@ -564,8 +554,7 @@ internal unsafe partial class Module
 		{
 			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
-			GCHandle toFree = handle;
-			toFree.Free();
+			handle.Free();
 			*(int*)b = 0;
 		}
 	}
@@ -722,9 +711,7 @@ internal unsafe partial class Module
 	{
 		checked
 		{
-			GCHandle handle = default;
-			GCHandle allocated = GCHandle.Alloc(null);
-			handle = allocated;
+			GCHandle handle = GCHandle.Alloc(null);
 			IntPtr handleValue = (IntPtr)handle;
 			*(int*)b = handleValue.ToInt32();
 			return b;
@@ -737,8 +724,7 @@ internal unsafe partial class Module
 		{
 			IntPtr handleValue = new IntPtr(*(int*)b);
 			GCHandle handle = (GCHandle)handleValue;
-			GCHandle toFree = handle;
-			toFree.Free();
+			handle.Free();
 			*(int*)b = 0;
 		}
 	}
