@@ -143,42 +143,42 @@ internal partial class Module
 
     public static unsafe double apr(ChartAxis* @this)
     {
-        return ((AxisScale)GetChartAxis(@this)).Minimum;
+        return GetChartAxis(@this).Minimum;
     }
 
     public static unsafe void aps(ChartAxis* @this, double newVal)
     {
-        ((AxisScale)GetChartAxis(@this)).Minimum = newVal;
+        GetChartAxis(@this).Minimum = newVal;
     }
 
     public static unsafe double apt(ChartAxis* @this)
     {
-        return ((AxisScale)GetChartAxis(@this)).Maximum;
+        return GetChartAxis(@this).Maximum;
     }
 
     public static unsafe void apu(ChartAxis* @this, double newVal)
     {
-        ((AxisScale)GetChartAxis(@this)).Maximum = newVal;
+        GetChartAxis(@this).Maximum = newVal;
     }
 
     public static unsafe bool apv(ChartAxis* @this)
     {
-        return ((AxisScale)GetChartAxis(@this)).Logarithmic;
+        return GetChartAxis(@this).Logarithmic;
     }
 
     public static unsafe void apw(ChartAxis* @this, bool newVal)
     {
-        ((AxisScale)GetChartAxis(@this)).Logarithmic = newVal;
+        GetChartAxis(@this).Logarithmic = newVal;
     }
 
     public static unsafe double apx(ChartAxis* @this)
     {
-        return ((AxisScale)GetChartAxis(@this)).LogarithmBase;
+        return GetChartAxis(@this).LogarithmBase;
     }
 
     public static unsafe void apy(ChartAxis* @this, double newVal)
     {
-        ((AxisScale)GetChartAxis(@this)).LogarithmBase = newVal;
+        GetChartAxis(@this).LogarithmBase = newVal;
     }
 
     public static unsafe bool aqa(ChartAxis* @this)

@@ -95,7 +95,7 @@ internal partial class Module
 
     public static unsafe void FreeMemory(void* _P)
     {
-        delete((void*)_P);
+        delete(_P);
         return;
     }
 
@@ -174,8 +174,8 @@ internal partial class Module
             {
                 position = position - 1;
             }
-            e.NewPosition = (double)position;
-            e.NewSize = (double)(size + 1);
+            e.NewPosition = position;
+            e.NewSize = size + 1;
         }
     }
 
@@ -240,7 +240,7 @@ internal partial class Module
         {
             MemoryStream memoryStream = new MemoryStream();
             GCHandle saveHandle = (GCHandle)new IntPtr(@this->m_chart);
-            ((Chart)saveHandle.Target).SaveAsImage((Stream)memoryStream, ChartImageFormat.Emf);
+            ((Chart)saveHandle.Target).SaveAsImage(memoryStream, ChartImageFormat.Emf);
             if (OpenClipboard(@this->m_hWnd) != 0)
             {
                 byte[] buffer = memoryStream.GetBuffer();
@@ -252,12 +252,12 @@ internal partial class Module
                 }
                 HENHMETAFILE__* metafile = SetEnhMetaFileBits((uint)length, bits);
                 EmptyClipboard();
-                if (SetClipboardData(14, (void*)metafile) == null)
+                if (SetClipboardData(14, metafile) == null)
                 {
                     DeleteEnhMetaFile(metafile);
                 }
                 CloseClipboard();
-                aqr((void*)bits);
+                aqr(bits);
             }
         }
     }
@@ -269,7 +269,7 @@ internal partial class Module
         {
             GCHandle printHandle = (GCHandle)new IntPtr(@this->m_chart);
             PrintingManager printing = ((Chart)printHandle.Target).Printing;
-            Graphics graphics = Graphics.FromHdc(new IntPtr((void*)hDC));
+            Graphics graphics = Graphics.FromHdc(new IntPtr(hDC));
             Rectangle rectangle = Rectangle.FromLTRB(left, top, right, bottom);
             printing.PrintPaint(graphics, rectangle);
         }
@@ -334,7 +334,7 @@ internal partial class Module
     [SpecialName]
     public static unsafe Chart_t* ConstructEventHandlerRoot(Chart_t* value)
     {
-        value->@base = ((IntPtr)GCHandle.Alloc((object)null)).ToInt32();
+        value->@base = ((IntPtr)GCHandle.Alloc(null)).ToInt32();
         return value;
     }
 
@@ -351,7 +351,7 @@ internal partial class Module
     {
         IntPtr handlePtr = checked(new IntPtr(@this->@base));
         GCHandle handle = (GCHandle)handlePtr;
-        handle.Target = (object)value;
+        handle.Target = value;
         return @this;
     }
 
@@ -364,7 +364,7 @@ internal partial class Module
     [SpecialName]
     public static unsafe ChartManager_t* ConstructChartRoot(ChartManager_t* value)
     {
-        value->@base = ((IntPtr)GCHandle.Alloc((object)null)).ToInt32();
+        value->@base = ((IntPtr)GCHandle.Alloc(null)).ToInt32();
         return value;
     }
 
@@ -381,7 +381,7 @@ internal partial class Module
     {
         IntPtr handlePtr = checked(new IntPtr(@this->@base));
         GCHandle handle = (GCHandle)handlePtr;
-        handle.Target = (object)value;
+        handle.Target = value;
         return @this;
     }
 

@@ -60,9 +60,9 @@ internal unsafe partial class Module
 		{
 			if ((e & 1u) != 0u)
 			{
-				Module.delete((void*)b);
+				Module.delete(b);
 			}
-			return (void*)b;
+			return b;
 		}
 	}
 
@@ -103,7 +103,7 @@ internal unsafe partial class Module
 	public static void rg(ChartPoints* b, double newMin, double newMax, double newSize)
 	{
 		Dundas.Charting.WinControl.Axis axisX = Module.adk((CChartCtrl*)(*(int*)((nint)b + 48))).AxisX;
-		double minimum = ((Dundas.Charting.WinControl.AxisScale)axisX).Minimum;
+		double minimum = axisX.Minimum;
 		*(double*)((nint)b + 88) = newSize;
 		double intervalOffset;
 		if (_isnan(newMin) == 0 && _isnan(minimum) == 0)
@@ -174,7 +174,7 @@ internal unsafe partial class Module
 			{
 				startFromZero = true;
 			}
-			((Dundas.Charting.WinControl.AxisScale)axisY).StartFromZero = startFromZero;
+			axisY.StartFromZero = startFromZero;
 		}
 	}
 

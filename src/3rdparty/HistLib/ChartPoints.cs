@@ -45,7 +45,7 @@ internal unsafe partial class Module
 		int count = Module.tr(b);
 		for (int index = 1; index <= count; index++)
 		{
-			Module.delete((void*)Module.tt(b, index));
+			Module.delete(Module.tt(b, index));
 		}
 		Module.ue((std.ab*)((nint)b + 32));
 	}
@@ -63,7 +63,7 @@ internal unsafe partial class Module
 					*(int*)slot = *(int*)(slot + 4);
 				}
 				*(int*)((nint)b + 32 + 8) = last;
-				Module.delete((void*)item);
+				Module.delete(item);
 			}
 		}
 	}
@@ -164,8 +164,8 @@ internal unsafe partial class Module
 				Module.uc((al*)((nint)b + 60)).Points.Add(new Dundas.Charting.WinControl.DataPoint(min + (index + 0.5) * size, new double[1]));
 			}
 			Dundas.Charting.WinControl.Axis axisX = Module.adk((CChartCtrl*)(*(int*)((nint)b + 48))).AxisX;
-			((Dundas.Charting.WinControl.AxisScale)axisX).Minimum = min;
-			((Dundas.Charting.WinControl.AxisScale)axisX).Maximum = max;
+			axisX.Minimum = min;
+			axisX.Maximum = max;
 		}
 	}
 
