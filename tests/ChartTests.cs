@@ -128,8 +128,8 @@ public unsafe class ChartTests : IDisposable
 		ATL.CString name;
 		Module.GetPointsName(points, &name);
 		Assert.Equal("Points", Text(&name));
-		Module.SetPointsStyle(points, (int)ChartValueTypes.Double);
-		Assert.Equal((int)ChartValueTypes.Double, Module.GetPointsStyle(points));
+		Module.SetPointsXValueType(points, (int)ChartValueTypes.Double);
+		Assert.Equal((int)ChartValueTypes.Double, Module.GetPointsXValueType(points));
 		Module.ri(Series, 0x00ff00u);
 		Assert.Equal(0x00ff00u, Module.rh(Series));
 		Module.rs(Series, 1);

@@ -776,22 +776,22 @@ internal partial class Module
         return pRetVal;
     }
 
-    public static unsafe int GetPointsStyle(CChartPoints* this_)
+    public static unsafe int GetPointsXValueType(CChartPoints* this_)
     {
         return rl((ChartPoints*)this_->m_chartPoints);
     }
 
-    public static unsafe void SetPointsStyle(CChartPoints* this_, int newVal)
+    public static unsafe void SetPointsXValueType(CChartPoints* this_, int newVal)
     {
         rm((ChartPoints*)this_->m_chartPoints, newVal);
     }
 
-    public static unsafe int GetPointsWidth(CChartPoints* this_)
+    public static unsafe int GetPointsYValueType(CChartPoints* this_)
     {
         return rn((ChartPoints*)this_->m_chartPoints);
     }
 
-    public static unsafe void SetPointsWidth(CChartPoints* this_, int newVal)
+    public static unsafe void SetPointsYValueType(CChartPoints* this_, int newVal)
     {
         ro((ChartPoints*)this_->m_chartPoints, newVal);
     }
